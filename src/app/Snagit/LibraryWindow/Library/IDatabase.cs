@@ -1,0 +1,9 @@
+using System.Data.OleDb;
+
+namespace Library
+{
+    public interface IDatabase
+    {
+        OleDbCommand? Query(string sql);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Library
+{
+    public interface ILibraryStoreChangeNotifier
+    {
+        void StoreDirectoryChanged();
+    }
+}

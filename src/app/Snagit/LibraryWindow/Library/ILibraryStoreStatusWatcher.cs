@@ -1,0 +1,8 @@
+namespace Library
+{
+    public interface ILibraryStoreStatusWatcher
+    {
+        void Start();
+        void Refresh();
+    }
+}

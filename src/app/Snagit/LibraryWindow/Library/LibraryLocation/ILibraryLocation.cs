@@ -1,0 +1,7 @@
+namespace Library.LibraryLocation
+{
+    public interface ILibraryLocation
+    {
+        string GetDeployedLibraryLocation();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SnagitCommonDotNet.Settings
+{
+    public class AppSettings
+    {
+        public string? LibraryDirectory { get; set; }
+    }
+}

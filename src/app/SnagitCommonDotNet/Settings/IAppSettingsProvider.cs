@@ -1,0 +1,12 @@
+namespace SnagitCommonDotNet.Settings
+{
+    public interface IAppSettingsProvider
+    {
+        AppSettings Settings { get; }
+    }
+
+    public interface IAppSettingsProviderInterop
+    {
+        void Save();
+    }
+}
