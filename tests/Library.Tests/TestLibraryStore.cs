@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+namespace Library.Tests
+{
+    // The test's own store: it records the status changes and store changes, and fails any touch of the database
+    sealed class TestLibraryStore : ILibraryStoreInterop
+    {
+        public LibraryStoreStatus Status { get; set; } = LibraryStoreStatus.EnabledFullFunctionality;
+        public IDatabase Database => throw new InvalidOperationException("The database was touched");
+        public string LibraryDirectory { get; set; } = "";
+        public string LibraryMetadataDirectory => Path.Combine(LibraryDirectory, ".metadata");
+        public bool EnableStatusWatching { get; set; } = true;
+
+        public List<(LibraryStoreStatus, LibraryStoreStatusDetail)> StatusChanges { get; } = new();
+        public SemaphoreSlim StoreChanged { get; } = new(0);
+
+        public void ChangeStatus(LibraryStoreStatus newStatus, LibraryStoreStatusDetail newStatusDetail)
+        {
+            StatusChanges.Add((newStatus, newStatusDetail));
+        }
+
+        public void NotifyStoreChanged()
+        {
+            StoreChanged.Release();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
