@@ -59,18 +59,22 @@ namespace Microsoft.Search.Interop
         // A path is in scope when the nearest rule at or above it includes it
         public int IncludedInCrawlScope(string url)
         {
+            string scope = Normalize(url);
             lock (_rules)
             {
-                for (string scope = Normalize(url); ; scope = scope.Substring(0, scope.LastIndexOfAny(_separators)))
+                while (true)
                 {
                     if (_rules.TryGetValue(scope, out bool include))
                     {
                         return include ? 1 : 0;
                     }
-                    if (scope.LastIndexOfAny(_separators) < 0)
+
+                    int parentEnd = scope.LastIndexOfAny(_separators);
+                    if (parentEnd < 0)
                     {
                         return 0;
                     }
+                    scope = scope.Substring(0, parentEnd);
                 }
             }
         }
@@ -82,13 +86,19 @@ namespace Microsoft.Search.Interop
             {
                 if (fOverrideChildren != 0)
                 {
-                    foreach (var child in _rules.Keys.Where(key => key.Length > scope.Length && key.StartsWith(scope, StringComparison.OrdinalIgnoreCase) && Array.IndexOf(_separators, key[scope.Length]) >= 0).ToList())
+                    // The new rule replaces the rules below it
+                    foreach (var child in _rules.Keys.Where(key => IsBelow(key, scope)).ToList())
                     {
                         _rules.Remove(child);
                     }
                 }
                 _rules[scope] = fInclude != 0;
             }
+        }
+
+        private static bool IsBelow(string path, string scope)
+        {
+            return path.Length > scope.Length && path.StartsWith(scope, StringComparison.OrdinalIgnoreCase) && Array.IndexOf(_separators, path[scope.Length]) >= 0;
         }
 
         public void RemoveScopeRule(string rule)

@@ -13,7 +13,7 @@ namespace SnagitCommonDotNet.Utilities
                 return false;
             }
 
-            if (path.StartsWith(@"\\"))
+            if (path.StartsWith(@"\\", StringComparison.Ordinal))
             {
                 return true;
             }

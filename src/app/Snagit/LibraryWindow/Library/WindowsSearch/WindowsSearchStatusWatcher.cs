@@ -31,7 +31,7 @@ namespace Library.WindowsSearch
             }
 
             string libraryDirectory = _libraryStore.LibraryDirectory;
-            if (!string.IsNullOrEmpty(libraryDirectory) && Directory.PathIsNetworkPath(libraryDirectory))
+            if (Directory.PathIsNetworkPath(libraryDirectory))
             {
                 _libraryStore.ChangeStatus(LibraryStoreStatus.EnabledFullFunctionality, LibraryStoreStatusDetail.EnabledNetwork);
             }
