@@ -29,6 +29,13 @@ namespace Library.Tests
         }
 
         [Fact]
+        public void Where_clause_skips_empty_clauses()
+        {
+            Assert.Equal("WHERE a AND b", WindowsSearchSqlHelper.BuildWhereClause(["a", "", "b", ""]));
+            Assert.Equal("", WindowsSearchSqlHelper.BuildWhereClause([""]));
+        }
+
+        [Fact]
         public async Task Disabled_store_gives_empty_results_without_touching_the_database()
         {
             _store.Status = LibraryStoreStatus.Disabled;

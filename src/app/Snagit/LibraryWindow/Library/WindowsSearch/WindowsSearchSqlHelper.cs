@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Library.WindowsSearch
 {
@@ -45,13 +46,13 @@ namespace Library.WindowsSearch
 
         public static string BuildWhereClause(IList<string> clauses)
         {
-            string where = clauses.Count > 0 ? "WHERE " : "";
+            string where = clauses.Any(clause => !string.IsNullOrEmpty(clause)) ? "WHERE " : "";
             for (int i = 0; i < clauses.Count; i++)
             {
                 where += clauses[i];
                 if (!string.IsNullOrEmpty(clauses[i]))
                 {
-                    if (i < clauses.Count - 1)
+                    if (clauses.Skip(i + 1).Any(clause => !string.IsNullOrEmpty(clause)))
                     {
                         where += " AND ";
                     }
