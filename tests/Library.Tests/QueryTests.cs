@@ -35,10 +35,14 @@ namespace Library.Tests
             Assert.Equal("", WindowsSearchSqlHelper.BuildWhereClause([""]));
         }
 
-        [Fact]
-        public async Task Disabled_store_gives_empty_results_without_touching_the_database()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public async Task Disabled_store_or_unopened_search_database_gives_empty_results(bool enabledWithRealDatabase)
         {
-            _store.Status = LibraryStoreStatus.Disabled;
+            // Disabled: the database must not be touched. Enabled: the real database, whose provider can't be opened here
+            _store.Status = enabledWithRealDatabase ? LibraryStoreStatus.EnabledFullFunctionality : LibraryStoreStatus.Disabled;
+            _store.GivenDatabase = enabledWithRealDatabase ? new WindowsSearchDatabase() : null;
 
             var (all, images, videos, years) = await new MediaTypeQuery(_store).GetTypesAsync(CancellationToken.None);
             Assert.Equal((0, 0, 0, 0), (all.Count, images.Count, videos.Count, years.Count));

@@ -5,11 +5,12 @@ using System.Threading;
 
 namespace Library.Tests
 {
-    // The test's own store: it records the status changes and store changes, and fails any touch of the database
+    // The test's own store: it records the status changes and store changes, and fails any touch of a database it wasn't given
     sealed class TestLibraryStore : ILibraryStoreInterop
     {
         public LibraryStoreStatus Status { get; set; } = LibraryStoreStatus.EnabledFullFunctionality;
-        public IDatabase Database => throw new InvalidOperationException("The database was touched");
+        public IDatabase? GivenDatabase { get; set; }
+        public IDatabase Database => GivenDatabase ?? throw new InvalidOperationException("The database was touched");
         public string LibraryDirectory { get; set; } = "";
         public string LibraryMetadataDirectory => Path.Combine(LibraryDirectory, ".metadata");
         public bool EnableStatusWatching { get; set; } = true;

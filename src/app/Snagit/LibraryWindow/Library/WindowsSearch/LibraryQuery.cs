@@ -34,9 +34,9 @@ namespace Library.WindowsSearch
         {
             var paths = new List<string>();
 
-            if (_libraryStore.Status != LibraryStoreStatus.Disabled)
+            if (_libraryStore.Status != LibraryStoreStatus.Disabled && _libraryStore.Database.Query(BuildSqlString(criteria)) is { } command)
             {
-                using var reader = await _libraryStore.Database.Query(BuildSqlString(criteria)).ExecuteReaderAsync(cancellationToken);
+                using var reader = await command.ExecuteReaderAsync(cancellationToken);
                 int columnItemUrl = reader.GetOrdinal(Properties.ItemUrl);
 
                 while (await reader.ReadAsync(cancellationToken))

@@ -44,9 +44,9 @@ namespace Library.WindowsSearch
             var monthsDict = new Dictionary<(int, int), MonthItemViewModel>();
             var daysDict = new Dictionary<(int, int, int), DayItemViewModel>();
 
-            if (_libraryStore.Status != LibraryStoreStatus.Disabled)
+            if (_libraryStore.Status != LibraryStoreStatus.Disabled && _libraryStore.Database.Query(BuildSqlString()) is { } command)
             {
-                using var reader = await _libraryStore.Database.Query(BuildSqlString()).ExecuteReaderAsync(cancellationToken);
+                using var reader = await command.ExecuteReaderAsync(cancellationToken);
                 while (await reader.ReadAsync(cancellationToken))
                 {
                     // Get the type

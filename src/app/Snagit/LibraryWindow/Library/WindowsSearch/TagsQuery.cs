@@ -37,9 +37,9 @@ namespace Library.WindowsSearch
             var websiteGroup = new WebSiteGroupItemViewModel();
             var tagGroup = new TagGroupItemViewModel();
 
-            if (_libraryStore.Status != LibraryStoreStatus.Disabled)
+            if (_libraryStore.Status != LibraryStoreStatus.Disabled && _libraryStore.Database.Query(BuildSqlString()) is { } command)
             {
-                using var reader = await _libraryStore.Database.Query(BuildSqlString()).ExecuteReaderAsync(cancellationToken);
+                using var reader = await command.ExecuteReaderAsync(cancellationToken);
                 int columnKeywords = reader.GetOrdinal(Properties.Keywords);
                 int columnSubRows = reader.GetOrdinal(QueryConstants.HierachicalRows);
 

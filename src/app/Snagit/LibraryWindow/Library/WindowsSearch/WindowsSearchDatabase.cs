@@ -32,6 +32,8 @@ namespace Library.WindowsSearch
             {
                 // If the database cannot be found - that's OK. We'll just ignore it and it will be a no-op
                 // When windows search is installed a database is available to the filesystem
+                olDB?.Dispose();
+                olDB = null;
             }
 
             return olDB;
