@@ -21,7 +21,7 @@ namespace Library.WindowsSearch
             string type = "";
             for (int i = 0; i < _fileTypes.Length; i++)
             {
-                type += "SYSTEM.FILEEXTENSION" + " = " + WindowsSearchSqlHelper.SqlString(_fileTypes[i].Extension);
+                type += Properties.FileExtension + " = " + WindowsSearchSqlHelper.SqlString(_fileTypes[i].Extension);
                 if (i != _fileTypes.Length - 1)
                 {
                     type += " OR ";

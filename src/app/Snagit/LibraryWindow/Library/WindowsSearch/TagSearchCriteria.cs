@@ -16,7 +16,7 @@ namespace Library.WindowsSearch
         public string GetWhereSql()
         {
             var sKeyword = _tagPrefix.PrefixWithColon + _tag;
-            return "SYSTEM.KEYWORDS = SOME ARRAY['" + sKeyword.Replace("'", "''") + "']";
+            return Properties.Keywords + " = SOME ARRAY['" + sKeyword.Replace("'", "''") + "']";
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Library.WindowsSearch
                     sSeperator = " OR ";
                 }
 
-                sFilterExtensions += "SYSTEM.FILEEXTENSION" + "=" + SqlString(fileType.Extension) + sSeperator;
+                sFilterExtensions += Properties.FileExtension + "=" + SqlString(fileType.Extension) + sSeperator;
             }
 
             sFilterExtensions = "(" + sFilterExtensions + ")";
