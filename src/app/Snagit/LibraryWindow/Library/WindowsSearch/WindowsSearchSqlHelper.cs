@@ -10,8 +10,7 @@ namespace Library.WindowsSearch
         {
             try
             {
-                string sFilePath = new Uri(Uri.EscapeUriString(fileUrl).Replace("#", "%23")).LocalPath;
-                return sFilePath;
+                return new Uri(Uri.EscapeUriString(fileUrl).Replace("#", "%23")).LocalPath;
             }
             catch (Exception)
             {
