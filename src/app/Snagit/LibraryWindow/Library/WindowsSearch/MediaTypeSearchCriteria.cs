@@ -4,9 +4,9 @@ namespace Library.WindowsSearch
     {
         private FileType[] _fileTypes;
 
-        public MediaTypeSearchCriteria(FileType[] fileType)
+        public MediaTypeSearchCriteria(FileType[] fileTypes)
         {
-            _fileTypes = fileType;
+            _fileTypes = fileTypes;
         }
 
         public MediaTypeSearchCriteria(FileType fileType)
